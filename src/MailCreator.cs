@@ -25,6 +25,10 @@ namespace NeoOutlookLib
             if (URI.IndexOf("vidyomail://") == 0)
             {
                 NeoMailItem mailItem = NeoMailItem.CreateNeoMailItem( GetJsonFromFile(ParseUri(URI)["path"]));
+                if (mailItem == null)
+                {
+                    return isOperationSuccessful;
+                }
                 if (IsMSOutlookDefault())
                 {
                     isOperationSuccessful = OpenMail(mailItem);
@@ -140,6 +144,7 @@ namespace NeoOutlookLib
             }
             catch (System.Exception)
             {
+                isLaunchSuccessful = OpenMailTo(mailItem);
             }
             return isLaunchSuccessful;
         }

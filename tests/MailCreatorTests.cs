@@ -45,12 +45,14 @@ public class MailCreatorTests
     }
 
     [Fact]
-    public void ParseAndExecuteRefusesOtherSchemesAndNetworkPaths()
+    public void ParseAndExecuteRefusesOtherSchemesNetworkPathsAndMissingFiles()
     {
         bool opened, networkOpened;
         Assert.Equal(string.Empty, OpenWithOutlookDefault(MailLink("mailto://"), out opened));
         Assert.Equal(string.Empty, OpenWithOutlookDefault("vidyomail://open?path=%2F%2Fserver%2Fshare%2Fmail.json", out networkOpened));
         Assert.False(opened || networkOpened);
+        Registry.SetValue(MailtoChoice, "progid", "Thunderbird.Url.mailto");
+        Assert.False(new MailCreator("vidyomail://open?path=%2Fmissing%2Fmail.json").ParseAndExecute());
     }
 
     [Theory]
