@@ -14,8 +14,8 @@ namespace NeoOutlookLib
             URI = uri;
         }
 
-        private static readonly String Win7OutllokRegKey = @"HKEY_CURRENT_USER\Software\Clients\Mail";
-        private static readonly String Win10utllokRegKey = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\mailto\UserChoice";
+        private static readonly String Win7OutlookRegKey = @"HKEY_CURRENT_USER\Software\Clients\Mail";
+        private static readonly String Win10OutlookRegKey = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\mailto\UserChoice";
 
         public string URI { get; set; }
 
@@ -50,7 +50,7 @@ namespace NeoOutlookLib
             bool isMSOutlook = true;
             try
             {
-                isMSOutlook = Registry.GetValue(Win10utllokRegKey, "progid", "none").ToString().ToLower().Contains("outlook");
+                isMSOutlook = Registry.GetValue(Win10OutlookRegKey, "progid", "none").ToString().ToLower().Contains("outlook");
             }
             catch (System.Exception ex)
             {
