@@ -130,11 +130,10 @@ namespace NeoOutlookLib
             bool isLaunchSuccessful = false;
             try
             {
-                MailItem nativeMailItem = null;
-                nativeMailItem =  mailItem.ToOfficeMailItem();
+                MailItem nativeMailItem = mailItem.ToOfficeMailItem();
                 if (nativeMailItem != null)
                 {
-                   ((_MailItem)nativeMailItem).Display(Type.Missing);
+                   nativeMailItem.Display(Type.Missing);
                     isLaunchSuccessful = true;
                 }
                 else

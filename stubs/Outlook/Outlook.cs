@@ -18,16 +18,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    public interface _MailItem
-    {
-        string To { get; set; }
-        string Subject { get; set; }
-        string Body { get; set; }
-        string HTMLBody { get; set; }
-        void Display(object modal);
-    }
-
-    public class MailItem : _MailItem
+    public class MailItem
     {
         public string To { get; set; }
         public string Subject { get; set; }
