@@ -4,7 +4,9 @@ using Microsoft.Win32;
 using NeoOutlookLib;
 using Xunit;
 
-// These tests write the registry (under Mono, files in ~/.mono/registry and /etc/mono/registry); one class keeps them from running in parallel.
+// These tests write the registry (under Mono, files in ~/.mono/registry and /etc/mono/registry) and capture the console, so no tests run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class MailCreatorTests
 {
     private const string MailtoChoice = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\mailto\UserChoice";
